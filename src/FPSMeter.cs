@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FPSMeter : MonoBehaviour
+{
+	[SerializeField]
+	private Text fpsText;
+
+	[SerializeField]
+	private int maxFPS = 60;
+
+	private static string[] fps;
+
+	/// <summary>
+	/// Table covers 0..maxFPS; higher rates are clamped to maxFPS in Update.
+	/// </summary>
+	void Start()
+	{
+		fps = new string[maxFPS + 1];
+		for (int i = 0; i < maxFPS + 1; i++)
+		{
+			fps[i] = i.ToString();
+		}
+	}
+	
+	void Update()
+	{
+		// A zero deltaTime gives infinity, which is then clamped to the top entry.
+		int fps = Mathf.RoundToInt(1 / Time.deltaTime);
+
+		if (fps > FPSMeter.fps.Length - 1)
+		{
+			fps = FPSMeter.fps.Length - 1;
+		}
+		fpsText.text = FPSMeter.fps[fps];
+	}
+}

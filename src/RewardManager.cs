@@ -1,0 +1,42 @@
+using GameReward;
+using UnityEngine;
+
+public class RewardManager : Singleton<RewardManager>
+{
+	[SerializeField]
+	private int startPoolSize = 4;
+
+	[SerializeField]
+	private Ruby rubyPrefab;
+
+	[SerializeField]
+	private Box box;
+
+	private Pool<Ruby> rubyPool;
+
+	public Box Box
+	{
+		get
+		{
+			// Every read resets the box through OnGet.
+			box.OnGet();
+			return box;
+		}
+	}
+
+	public Reward GetRuby()
+	{
+		if (rubyPool == null)
+		{
+			// The pool is created with 4 instances; startPoolSize is not used here.
+			rubyPool = new Pool<Ruby>(rubyPrefab, 4);
+		}
+		return rubyPool.Get();
+	}
+
+	public void PutRuby(Ruby instance)
+	{
+		// Throws if no ruby was fetched first, since the pool is built lazily.
+		rubyPool.Put(instance);
+	}
+}
