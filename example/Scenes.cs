@@ -102,10 +102,10 @@ public static class Scenes
         // Players and bullets.
         Make<PlayerPool>("PlayerPool", null, ("prefabs", new[]
         {
-            PlayerPrefab("PlayerRed", new Color32(220, 60, 60, 255), false),
-            PlayerPrefab("PlayerBlue", new Color32(60, 110, 230, 255), true),
-            PlayerPrefab("PlayerGreen", new Color32(60, 190, 90, 255), false),
-            PlayerPrefab("PlayerGold", new Color32(230, 180, 40, 255), true),
+            PlayerPrefab("PlayerRed", new Color32(220, 60, 60, 255)),
+            PlayerPrefab("PlayerBlue", new Color32(60, 110, 230, 255)),
+            PlayerPrefab("PlayerGreen", new Color32(60, 190, 90, 255)),
+            PlayerPrefab("PlayerGold", new Color32(230, 180, 40, 255)),
         }));
         SimpleBullet bullet = Prefab(Make<SimpleBullet>("Bullet"), new Vector3(0.05f, 0.05f, 0.05f));
         BulletsManager bullets = Make<BulletsManager>("BulletsManager", null, ("simpleBulletPrefab", bullet),
@@ -453,7 +453,7 @@ public static class Scenes
     }
 
     /// <summary>A cart facing +Z with its muzzle ahead, a head mask, shot particles and three supershot colours.</summary>
-    static Player PlayerPrefab(string name, Color32 startColor, bool skinnedHead)
+    static Player PlayerPrefab(string name, Color32 startColor)
     {
         GameObject go = new GameObject(name);
         Player player = Add<Player>(go);
@@ -462,18 +462,8 @@ public static class Scenes
         Animator animator = Add<Animator>(go);
         Shape(go, MeshOf(name + "Cart", Plain));
         Transform muzzle = Node("Muzzle", go.transform, new Vector3(0, 0.3f, 0.25f));
-        Mesh headMesh = MeshOf(name + "Head", HeadMask, Plain);
-        PaintableMask head;
-        if (skinnedHead)
-        {
-            SkinnedMeshRenderer renderer = Make<SkinnedMeshRenderer>("Head", go.transform);
-            renderer.sharedMesh = headMesh;
-            head = Add<SkinnedPaintableMask>(renderer.gameObject, ("meshRenderer", renderer), ("mask", new[] { HeadMask }));
-        }
-        else
-        {
-            head = Make<MeshPaintableMask>("Head", go.transform, ("sourceMesh", headMesh), ("mask", new[] { HeadMask }));
-        }
+        PaintableMask head = Make<MeshPaintableMask>("Head", go.transform, ("sourceMesh", MeshOf(name + "Head", HeadMask, Plain)),
+            ("mask", new[] { HeadMask }));
         Set(shooting, ("muzzle", muzzle), ("animator", animator), ("head", head), ("player", player),
             ("shotParticles", Particles("ShotParticles", go.transform, 0.3f)), ("startColor", startColor), ("headMaskIndex", 0),
             ("supershotColors", new[] { new Color32(255, 200, 0, 255), new Color32(255, 110, 0, 255), new Color32(255, 0, 90, 255) }));

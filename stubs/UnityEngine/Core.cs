@@ -156,7 +156,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled { get; set; } = true;
+        [field: SerializeField] public bool enabled { get; set; } = true;
     }
 
     public class MonoBehaviour : Behaviour

@@ -36,7 +36,7 @@ namespace UnityEngine
     {
         bool ownsMesh;
 
-        public Mesh sharedMesh { get; set; }
+        [field: SerializeField] public Mesh sharedMesh { get; set; }
 
         /// <summary>The first read gives the filter its own copy of the shared mesh.</summary>
         public Mesh mesh
@@ -57,7 +57,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material sharedMaterial { get; set; }
+        [field: SerializeField] public Material sharedMaterial { get; set; }
         public MaterialPropertyBlock propertyBlock { get; private set; }
 
         public void SetPropertyBlock(MaterialPropertyBlock properties)
@@ -71,18 +71,18 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
+        [field: SerializeField] public Mesh sharedMesh { get; set; }
     }
 
     public class ParticleSystemRenderer : Renderer
     {
-        public Mesh mesh { get; set; }
+        [field: SerializeField] public Mesh mesh { get; set; }
     }
 
     public class TrailRenderer : Renderer
     {
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
+        [field: SerializeField] public Color startColor { get; set; } = Color.white;
+        [field: SerializeField] public Color endColor { get; set; } = Color.white;
 
         public void Clear() { }
     }
@@ -139,7 +139,7 @@ namespace UnityEngine
         /// <summary>The scene's camera.</summary>
         public static Camera main => FindObjectOfType<Camera>();
 
-        public Color backgroundColor { get; set; }
+        [field: SerializeField] public Color backgroundColor { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
         public bool allowMSAA { get; set; }
         public bool forceIntoRenderTexture { get; set; }
@@ -147,13 +147,13 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public Color color { get; set; } = Color.white;
+        [field: SerializeField] public Color color { get; set; } = Color.white;
     }
 
     public class TextMesh : Component
     {
-        public string text { get; set; }
-        public Color color { get; set; } = Color.white;
+        [field: SerializeField] public string text { get; set; }
+        [field: SerializeField] public Color color { get; set; } = Color.white;
     }
 
     public class Sprite : Object
@@ -253,10 +253,10 @@ namespace UnityEngine
     /// <summary>Play starts it; it plays for main.duration of game time while its object is active.</summary>
     public class ParticleSystem : Component
     {
-        float duration = 1f;
+        [SerializeField] float duration = 1f;
         float startTime;
         bool playing;
-        MinMaxGradient startColor = new MinMaxGradient(Color.white);
+        [SerializeField] MinMaxGradient startColor = new MinMaxGradient(Color.white);
 
         public MainModule main => new MainModule(this);
 

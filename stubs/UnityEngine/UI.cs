@@ -26,26 +26,26 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public Color color { get; set; } = Color.white;
+        [field: SerializeField] public Color color { get; set; } = Color.white;
 
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
     public class Image : Graphic
     {
-        public Sprite sprite { get; set; }
+        [field: SerializeField] public Sprite sprite { get; set; }
     }
 
     public class Text : Graphic
     {
-        public string text { get; set; } = "";
+        [field: SerializeField] public string text { get; set; } = "";
     }
 
     public class Button : MonoBehaviour
     {
         public class ButtonClickedEvent : UnityEvent { }
 
-        public bool interactable { get; set; } = true;
+        [field: SerializeField] public bool interactable { get; set; } = true;
 
         public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
