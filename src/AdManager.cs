@@ -43,6 +43,9 @@ public class AdManager : Singleton<AdManager>
 
         AdinCubeRewardedEventManager.OnAdHidden += LoadRewarded;
         AdinCubeRewardedEventManager.OnFetchError += LoadRewarded;
+
+        AdinCubeUserConsentEventManager.OnAccepted += DisableConsentAsk;
+        AdinCubeUserConsentEventManager.OnDeclined += DisableConsentAsk;
     }
 
     private void Start()
@@ -62,6 +65,10 @@ public class AdManager : Singleton<AdManager>
         isInitialized = true;
 
         AdinCube.SetAndroidAppKey("ADINCUBE_ANDROID_APP_KEY");
+        if (AskUserConsent)
+        {
+            AdinCube.UserConsent.Ask();
+        }
 
         // When ads were turned off in an earlier session, interstitials are neither hooked nor
         // loaded.

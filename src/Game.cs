@@ -123,6 +123,7 @@ public class Game : Singleton<Game>
         Singleton<BulletsManager>.Instance.EventOnBulletHitTower += AddScore;
         Singleton<BulletsManager>.Instance.EventOnBulletHitReward += AddScore;
         Singleton<StoreManager>.Instance.EventOnActiveItemChanged += OnTankChanged;
+        Singleton<LeaderboardController>.Instance.EventOnHighestLevelInitialized += OnCloudHighestLevelInitialized;
     }
     void Start()
     {

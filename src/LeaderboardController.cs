@@ -56,5 +56,6 @@ public class LeaderboardController : Singleton<LeaderboardController>
 
 	public void ButtonListenerShowLeaderBoard()
 	{
+		Social.ShowLeaderboardUI();
 	}
 }
