@@ -80,6 +80,7 @@ namespace Example
             if (button != null) return EngineHost.Click(button);
             if (!EngineHost.GuiButtons.Any(b => b.caption == name)) return false;
             EngineHost.ClickGui(name);
+            EngineHost.Step(); // answered in this frame's OnGUI; a scene it loads shows after one more frame
             return true;
         }
 
@@ -97,8 +98,8 @@ namespace Example
                 .Select(b => b.name + (b.interactable ? "" : " (off)")).ToList();
             if (buttons.Count > 0) screen.Append("buttons: " + string.Join(", ", buttons) + "\n");
             foreach (var label in EngineHost.GuiLabels) screen.Append("gui: " + label + "\n");
-            foreach (var (caption, enabled) in EngineHost.GuiButtons)
-                screen.Append("gui button: " + caption + (enabled ? "" : " (off)") + "\n");
+            foreach (var (caption, enabled, y) in EngineHost.GuiButtons)
+                screen.Append("gui button: " + caption + (enabled ? "" : " (off)") + " at y " + y.ToString(CultureInfo.InvariantCulture) + "\n");
             foreach (var line in EngineHost.TakeLog()) screen.Append(line + "\n");
             return screen.Append('\n').ToString();
         }

@@ -82,14 +82,14 @@ namespace UnityEngine
         public GUIStyle label { get; } = new GUIStyle();
     }
 
-    /// <summary>Records the labels and buttons of each OnGUI pass; a host click answers in the next pass.</summary>
+    /// <summary>Records the labels and buttons (with their top) of each OnGUI pass; a host click answers in the next pass.</summary>
     public static class GUI
     {
         internal static List<string> labels = new List<string>();
-        internal static List<(string caption, bool enabled)> buttons = new List<(string, bool)>();
+        internal static List<(string caption, bool enabled, float y)> buttons = new List<(string, bool, float)>();
         internal static string pendingClick;
         static List<string> passLabels = new List<string>();
-        static List<(string, bool)> passButtons = new List<(string, bool)>();
+        static List<(string, bool, float)> passButtons = new List<(string, bool, float)>();
 
         public static bool enabled { get; set; } = true;
 
@@ -99,7 +99,7 @@ namespace UnityEngine
 
         public static bool Button(Rect position, string text, GUIStyle style)
         {
-            passButtons.Add((text, enabled));
+            passButtons.Add((text, enabled, position.y));
             if (!enabled || pendingClick != text) return false;
             pendingClick = null;
             return true;
@@ -108,7 +108,7 @@ namespace UnityEngine
         internal static void BeginPass()
         {
             passLabels = new List<string>();
-            passButtons = new List<(string, bool)>();
+            passButtons = new List<(string, bool, float)>();
             enabled = true;
         }
 
@@ -122,7 +122,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             labels = new List<string>();
-            buttons = new List<(string, bool)>();
+            buttons = new List<(string, bool, float)>();
             pendingClick = null;
             enabled = true;
         }
