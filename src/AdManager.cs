@@ -43,7 +43,6 @@ public class AdManager : Singleton<AdManager>
 
         AdinCubeRewardedEventManager.OnAdHidden += LoadRewarded;
         AdinCubeRewardedEventManager.OnFetchError += LoadRewarded;
-
         AdinCubeUserConsentEventManager.OnAccepted += DisableConsentAsk;
         AdinCubeUserConsentEventManager.OnDeclined += DisableConsentAsk;
     }
