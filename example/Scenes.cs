@@ -157,13 +157,10 @@ public static class Scenes
                 Preset("High", 2, "Custom/Water", "Custom/VertexColor", "Custom/VertexColorDepth", 1f),
             }));
 
-        // Input and services. Both inputs raise Escape from IInput.Update, so one press would count
-        // twice (and quit at once from the menu): MobileInput only serves the buttons, so its
-        // object is inactive and its Update never runs.
+        // Input and services.
         InputManager input = Make<InputManager>("InputManager");
         KeyboardInput keyboard = Make<KeyboardInput>("KeyboardInput", input.transform);
         MobileInput mobile = Make<MobileInput>("MobileInput", input.transform);
-        mobile.gameObject.SetActive(false);
         Set(input, ("inputs", new IInput[] { keyboard, mobile }));
         Make<InternetManager>("InternetManager");
         AdManager ads = Make<AdManager>("AdManager");
@@ -171,10 +168,10 @@ public static class Scenes
         LeaderboardController leaderboard = Make<LeaderboardController>("LeaderboardController");
         Make<PlayerStats>("PlayerStats");
 
-        BuildUi(keyboard, mobile, ads, leaderboard);
+        BuildUi(mobile, ads, leaderboard);
     }
 
-    static void BuildUi(KeyboardInput keyboard, MobileInput mobile, AdManager ads, LeaderboardController leaderboard)
+    static void BuildUi(MobileInput mobile, AdManager ads, LeaderboardController leaderboard)
     {
         Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
 
@@ -209,7 +206,7 @@ public static class Scenes
 
         // Views that the menu opens.
         StoreManager store = Ui<StoreManager>("StoreManager", canvas);
-        QualitySettingsMenuController quality = QualityView(canvas);
+        QualityView(canvas);
 
         // Menu.
         MenuController menu = Ui<MenuController>("MenuController", canvas);
@@ -224,16 +221,6 @@ public static class Scenes
         // No script offers a public method for the disable-ads purchase, so nothing is wired.
         Set(menu, ("disableAdsButton", Btn("NoAds", menu.transform, null)));
         RewardTimerUi(menu.transform);
-
-        // No script listens to the inputs' open-settings event (the O key, the Settings button):
-        // the scene opens the settings view with it, from the menu when no view is open.
-        Action openSettings = () =>
-        {
-            if (menu.gameObject.activeInHierarchy && InputManager.Instance.EscapeHandler == null)
-                quality.gameObject.SetActive(true);
-        };
-        keyboard.EventOnOpenSettings += openSettings;
-        mobile.EventOnOpenSettings += openSettings;
 
         StoreView(store, alert);
 

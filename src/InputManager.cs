@@ -63,8 +63,10 @@ public class InputManager : Singleton<InputManager>
             input.EventOnRestartGame += TriggerOnRestartGame;
             input.EventOnContinueGame += TriggerOnContinueGame;
             input.EventOnSuperShot += TriggerOnSuperShot;
-            input.EventOnEscapeButton += HandleEscapeButton;
+            input.EventOnOpenSettings += TriggerOnOpenSettings;
         }
+        // Every input raises Escape from the same key, so it is heard from one input only.
+        inputs[0].EventOnEscapeButton += HandleEscapeButton;
     }
 
     void StateToFinalScreen()
@@ -106,6 +108,14 @@ public class InputManager : Singleton<InputManager>
             {
                 EventOnEscapeButton?.Invoke();
             }
+        }
+    }
+
+    private void TriggerOnOpenSettings()
+    {
+        if (currentState == GameState.MENU && EventOnOpenSettings != null)
+        {
+            EventOnOpenSettings();
         }
     }
 

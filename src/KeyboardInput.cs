@@ -65,7 +65,6 @@ public class KeyboardInput : IInput
 			}
 		}
 
-		// Nothing in InputManager subscribes to this event.
 		if (Input.GetKeyUp(KeyCode.O))
 		{
 			if(EventOnOpenSettings != null)

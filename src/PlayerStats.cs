@@ -118,8 +118,9 @@ public class PlayerStats : Singleton<PlayerStats>
 			GamesPlayed++;
 			WonLastGame = true;
 		};
-		// Overwrites the last run date here, so FirstRunDate must be read before Awake to compare
-		// against the previous session.
+		// FirstRunDate is read before the last run date is overwritten, to compare against the
+		// previous session.
+		_ = FirstRunDate;
 		LastRunDate = DateTime.Now;
 	}
 }

@@ -42,5 +42,6 @@ public class QualitySettingsMenuController : View<QualitySettingsMenuController>
     {
         // The toggles reflect the current quality without raising a change event.
         ActiveToggle = Singleton<GraphicManager>.Instance.CurrentQuality;
+        Singleton<InputManager>.Instance.EventOnOpenSettings += () => gameObject.SetActive(true);
     }
 }

@@ -110,6 +110,7 @@ public class StoreManager : View<StoreManager>
         priceInfoViewButton.SetActive(Singleton<RubyCounter>.Instance.Count >= price);
         selectedPrice = price;
         txtPrice.text = price.ToString();
+        activePopUp = priceInfoView;
     }
 
     /// <summary>
@@ -131,6 +132,7 @@ public class StoreManager : View<StoreManager>
     {
         priceInfoView.SetActive(false);
         achievementPopUp.SetActive(false);
+        activePopUp = null;
     }
 
     protected override void OnOpened()
@@ -165,7 +167,7 @@ public class StoreManager : View<StoreManager>
     }
 
     /// <summary>
-    /// Back first closes an open achievement pop up and restores the background; only with none
+    /// Back first closes an open pop up and restores the background; only with none
     /// open does the store itself close.
     /// </summary>
     public override void OnEscape()
