@@ -97,9 +97,10 @@ public class Level : Singleton<Level>
     /// </summary>
     public void OnContinueGame(int levelLength)
     {
+        int lastIndex = currentIslandIndex;
         OnReset();
         // Stops at the first inactive island, covering every island reached in the previous run.
-        for (int i = 0; i <= currentIslandIndex && islands[i].gameObject.activeSelf; ++i)
+        for (int i = 0; i <= lastIndex && islands[i].gameObject.activeSelf; ++i)
             islands[i].OnNextLevel();
         for (int i = 0; i < islands.Count; ++i)
         {

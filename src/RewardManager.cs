@@ -28,8 +28,7 @@ public class RewardManager : Singleton<RewardManager>
 	{
 		if (rubyPool == null)
 		{
-			// The pool is created with 4 instances; startPoolSize is not used here.
-			rubyPool = new Pool<Ruby>(rubyPrefab, 4);
+			rubyPool = new Pool<Ruby>(rubyPrefab, startPoolSize);
 		}
 		return rubyPool.Get();
 	}
