@@ -425,11 +425,6 @@ public struct Color
     public static Color red => new Color(1f, 0f, 0f, 1f);
     public static Color green => new Color(0f, 1f, 0f, 1f);
     public static Color blue => new Color(0f, 0f, 1f, 1f);
-    public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
-    public static Color cyan => new Color(0f, 1f, 1f, 1f);
-    public static Color magenta => new Color(1f, 0f, 1f, 1f);
-    public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-    public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
 
     public static Color Lerp(Color a, Color b, float t)
     {
@@ -489,91 +484,25 @@ public struct Color32
 public static class Mathf
 {
     public const float PI = (float)System.Math.PI;
-    public const float Infinity = float.PositiveInfinity;
     public const float Epsilon = float.Epsilon;
     public const float Deg2Rad = PI / 180f;
     public const float Rad2Deg = 180f / PI;
 
     public static float Sqrt(float f) => (float)System.Math.Sqrt(f);
     public static float Log(float f) => (float)System.Math.Log(f);
-    public static float Log(float f, float p) => (float)System.Math.Log(f, p);
     public static float Sin(float f) => (float)System.Math.Sin(f);
-    public static float Cos(float f) => (float)System.Math.Cos(f);
-    public static float Atan2(float y, float x) => (float)System.Math.Atan2(y, x);
-    public static float Acos(float f) => (float)System.Math.Acos(f);
-    public static float Asin(float f) => (float)System.Math.Asin(f);
     public static float Abs(float f) => System.Math.Abs(f);
-    public static int Abs(int value) => System.Math.Abs(value);
 
     public static float Min(float a, float b) => a < b ? a : b;
     public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
     public static int Max(int a, int b) => a > b ? a : b;
 
-    /// <summary>Smallest value; 0 for no values, as in the engine.</summary>
-    public static float Min(params float[] values)
-    {
-        if (values.Length == 0)
-        {
-            return 0f;
-        }
-        float m = values[0];
-        for (int i = 1; i < values.Length; i++)
-        {
-            m = Min(m, values[i]);
-        }
-        return m;
-    }
-
-    public static int Min(params int[] values)
-    {
-        if (values.Length == 0)
-        {
-            return 0;
-        }
-        int m = values[0];
-        for (int i = 1; i < values.Length; i++)
-        {
-            m = Min(m, values[i]);
-        }
-        return m;
-    }
-
-    public static float Max(params float[] values)
-    {
-        if (values.Length == 0)
-        {
-            return 0f;
-        }
-        float m = values[0];
-        for (int i = 1; i < values.Length; i++)
-        {
-            m = Max(m, values[i]);
-        }
-        return m;
-    }
-
-    public static int Max(params int[] values)
-    {
-        if (values.Length == 0)
-        {
-            return 0;
-        }
-        int m = values[0];
-        for (int i = 1; i < values.Length; i++)
-        {
-            m = Max(m, values[i]);
-        }
-        return m;
-    }
-
     public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
     public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
     public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
 
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-    public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
 
     public static float SmoothStep(float from, float to, float t)
     {
@@ -591,8 +520,6 @@ public static class Mathf
     }
 
     public static float Floor(float f) => (float)System.Math.Floor(f);
-    public static int FloorToInt(float f) => (int)System.Math.Floor(f);
-    public static float Ceil(float f) => (float)System.Math.Ceiling(f);
     public static float Round(float f) => (float)System.Math.Round(f);
     public static int RoundToInt(float f) => (int)System.Math.Round(f);
     public static float Sign(float f) => f >= 0f ? 1f : -1f;
@@ -600,26 +527,6 @@ public static class Mathf
     public static bool Approximately(float a, float b)
     {
         return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-    }
-
-    public static float MoveTowards(float current, float target, float maxDelta)
-    {
-        if (Abs(target - current) <= maxDelta)
-        {
-            return target;
-        }
-        return current + Sign(target - current) * maxDelta;
-    }
-
-    /// <summary>Shortest difference between two angles in degrees, in (-180, 180].</summary>
-    public static float DeltaAngle(float current, float target)
-    {
-        float delta = Repeat(target - current, 360f);
-        if (delta > 180f)
-        {
-            delta -= 360f;
-        }
-        return delta;
     }
 
     /// <summary>

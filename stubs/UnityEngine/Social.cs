@@ -104,9 +104,6 @@ namespace UnityEngine.SocialPlatforms
 
         private readonly LocalUser user;
 
-        // Used only when no data folder is set.
-        private readonly Dictionary<string, long> memoryScores = new Dictionary<string, long>();
-
         public LocalSocialPlatform()
         {
             user = new LocalUser(this);
@@ -164,23 +161,12 @@ namespace UnityEngine.SocialPlatforms
             });
         }
 
-        private static string FilePath
-        {
-            get
-            {
-                string dataPath = Application.persistentDataPath;
-                return string.IsNullOrEmpty(dataPath) ? null : Path.Combine(dataPath, FileName);
-            }
-        }
+        private static string FilePath => Path.Combine(Application.persistentDataPath, FileName);
 
         /// <summary>Read each time, so the file is the only copy. Keeps the file's order.</summary>
         private Dictionary<string, long> ReadScores()
         {
             string path = FilePath;
-            if (path == null)
-            {
-                return new Dictionary<string, long>(memoryScores);
-            }
             var scores = new Dictionary<string, long>();
             if (!File.Exists(path))
             {
@@ -204,23 +190,12 @@ namespace UnityEngine.SocialPlatforms
 
         private void WriteScores(Dictionary<string, long> scores)
         {
-            string path = FilePath;
-            if (path == null)
-            {
-                memoryScores.Clear();
-                foreach (KeyValuePair<string, long> entry in scores)
-                {
-                    memoryScores[entry.Key] = entry.Value;
-                }
-                return;
-            }
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
             var lines = new List<string>();
             foreach (KeyValuePair<string, long> entry in scores)
             {
                 lines.Add(entry.Key + " " + entry.Value.ToString(CultureInfo.InvariantCulture));
             }
-            File.WriteAllLines(path, lines);
+            File.WriteAllLines(FilePath, lines);
         }
     }
 
