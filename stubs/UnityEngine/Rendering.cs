@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -238,15 +237,7 @@ namespace UnityEngine
         void SendMessage(string method)
         {
             foreach (var c in gameObject.components.ToList())
-            {
-                for (var type = c.GetType(); type != null && type != typeof(Object); type = type.BaseType)
-                {
-                    var info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                    if (info == null) continue;
-                    EngineHost.Run(() => info.Invoke(c, null));
-                    break;
-                }
-            }
+                if (c is MonoBehaviour mb) EngineHost.Send(mb, method);
         }
     }
 
