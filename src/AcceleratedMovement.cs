@@ -30,7 +30,7 @@ public class AcceleratedMovement : IntervalMovement
 
     private Interpolator<float> speedInterpolator = new Interpolator<float>(Mathf.Lerp);
 
-    public static Pool<Movement> pool;
+    public Pool<Movement> pool;
 
     public override void Move(Transform t)
     {

@@ -99,7 +99,7 @@ public class BulletsManager : Singleton<BulletsManager>
                 return;
 
             pool.Put(bullet);
-            activeBullets.RemoveAt(i);
+            activeBullets.RemoveAt(i--);
         }
     }
     /// <summary>

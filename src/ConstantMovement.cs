@@ -7,10 +7,9 @@ using UnityEngine;
 public class ConstantMovement : Movement
 {
     /// <summary>
-    /// The pool is static, so every ConstantMovement asset shares one pool, which is built from
-    /// whichever instance asks first.
+    /// Each asset has its own pool of clones of itself.
     /// </summary>
-    protected static Pool<Movement> pool;
+    protected Pool<Movement> pool;
 
     protected override Pool<Movement> Pool
     {

@@ -25,10 +25,11 @@ public class FPSMeter : MonoBehaviour
 	
 	void Update()
 	{
-		// A zero deltaTime gives infinity, which is then clamped to the top entry.
+		// A zero deltaTime gives infinity, which may convert to a negative int; either way it is
+		// clamped to the top entry.
 		int fps = Mathf.RoundToInt(1 / Time.deltaTime);
 
-		if (fps > FPSMeter.fps.Length - 1)
+		if (fps > FPSMeter.fps.Length - 1 || fps < 0)
 		{
 			fps = FPSMeter.fps.Length - 1;
 		}

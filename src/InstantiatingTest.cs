@@ -9,7 +9,7 @@ public class InstantiatingTest : MonoBehaviour
 	{
 		if (Input.GetKeyDown(KeyCode.I))
 		{
-			Instantiate(this);
+			Instantiate(reference);
 		}
 	}
 }

@@ -29,6 +29,8 @@ public abstract class IntervalMovement : Movement, IPoolable
 
     private float value;
 
+    private bool isFirstInterval;
+
     /// <summary>
     /// Any value of 1 or more forces a reset on the first Move, so the first interval always starts
     /// from startInterval.
@@ -52,9 +54,10 @@ public abstract class IntervalMovement : Movement, IPoolable
         value = 0;
         percent = 0;
 
-        // Without a runtimeInterval asset, the interval keeps its last length, which at first is
-        // startInterval.
-        currentInterval = runtimeInterval == null ? currentInterval : runtimeInterval.Value;
+        // The first interval after OnGet keeps startInterval. Later ones draw runtimeInterval, and
+        // without that asset the interval keeps its last length.
+        currentInterval = runtimeInterval == null || isFirstInterval ? currentInterval : runtimeInterval.Value;
+        isFirstInterval = false;
     }
 
     public override void OnGet()
@@ -63,6 +66,7 @@ public abstract class IntervalMovement : Movement, IPoolable
 
         percent = 2;
         currentInterval = startInterval.Value;
+        isFirstInterval = true;
     }
 
     public override void OnPut()

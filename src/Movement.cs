@@ -12,6 +12,8 @@ public abstract class Movement : ScriptableObject, IPoolable
     protected float currentSpeed;
     protected float currentDirection;
 
+    private Movement source;
+
     protected abstract Pool<Movement> Pool
     {
         get;
@@ -32,14 +34,17 @@ public abstract class Movement : ScriptableObject, IPoolable
 
     public Movement GetInstance()
     {
-        return Pool.Get();
+        Movement instance = Pool.Get();
+        instance.source = this;
+        return instance;
     }
 
     /// <summary>
-    /// Returns this object to the shared pool. It must not be used again until Get hands it out.
+    /// Returns this object to the pool of the asset it was cloned from. It must not be used again
+    /// until Get hands it out.
     /// </summary>
     public void OnDeactivate()
     {
-        Pool.Put(this);
+        source.Pool.Put(this);
     }
 }

@@ -45,7 +45,7 @@ public abstract class PaintableMask : MonoBehaviour
         // A vertex matching several mask entries joins every matching group.
         for (int i = 0; i < colors.Length; ++i)
             for (int j = 0; j < mask.Length; ++j)
-                if (colors[i].Equals(mask[j]))
+                if (Color32Extensions.Equals(colors[i], mask[j]))
                     indexes[j].Add(i);
         isInitialized = true;
     }

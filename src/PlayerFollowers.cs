@@ -85,7 +85,8 @@ public class PlayerFollowers : MonoBehaviour
 	{
 		Player = item.Player;
 		Transform[] array = followers;
-		for (int i = 0; i < array.Length; i++)
+		// Followers not following stay where they are, until the next transition parents them.
+		for (int i = 0; isFollowingPlayer && i < array.Length; i++)
 		{
 			// worldPositionStays false keeps the local offsets under the new player.
 			array[i].SetParent(Player.transform, false);

@@ -53,6 +53,15 @@ public class QuadraticBezier
 		float a = 4f * (A.x * A.x + A.z * A.z);
 		float b = 4f * (A.x * B.x + A.z * B.z);
 		float c = B.x * B.x + B.z * B.z;
+		// Collinear control points (4ac - b² near zero) leave the closed form undefined (0/0 or the
+		// log of zero). The curve then runs on a line: out to where it turns back, at t = -b / 2a
+		// when that falls inside it, then on to p2.
+		if (4f * c * a - b * b <= 1e-6f * 4f * c * a)
+		{
+			float t = a > 0f ? Mathf.Clamp01(-b / (2f * a)) : 0f;
+			return t * Mathf.Sqrt(Mathf.Abs(c + t * b / 2f + t * t * a / 4f))
+				+ (1f - t) * Mathf.Sqrt(Mathf.Abs(c + (1f + t) * b / 2f + (1f + t) * (1f + t) * a / 4f));
+		}
 
 		float total, abc;
 		float B2C2;
@@ -65,7 +74,6 @@ public class QuadraticBezier
 		sabc = 2f * a * abc;
 		
 		B2C2 = 2f * Mathf.Sqrt (c);
-		// With collinear control points a or the log argument can reach zero and yield NaN.
 		cb = b / abc;
 		
 		return (sabc * total + abc * b * (total - B2C2) + (4f * c*a - b * b) * Mathf.Log ((2f * abc + cb + total)/ (cb + B2C2))) / (4f * sabc);

@@ -39,7 +39,7 @@ public class VariableMovement : IntervalMovement
     private float startAngle;
     private float targetAngle;
 
-    private static Pool<Movement> pool;
+    private Pool<Movement> pool;
 
     public override void Move(Transform t)
     {

@@ -70,6 +70,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStoreChoiceWhileTheCartRidesLeavesTheCameraWhereItIs()
+        {
+            var runner = AtMenu(rubies: 100);
+            for (string screen = ""; !screen.Contains("FinalText"); screen = runner.Run("wait 4"))
+                Level.Instance.Tower.OnBulletHit(Level.Instance.Tower.BulletsCapacity);
+            runner.Run("click Menu");
+            var camera = Camera.main.transform;
+            var spot = camera.position;
+            Run(runner, "click Store", "click Slot2", "click Buy");
+            Assert.True(Shown("PlayerBlue(Clone)") && camera.parent == null && camera.position == spot);
+        }
+
+        [Fact]
         public void EscapeClosesThePopUpBeforeTheStore()
         {
             var runner = AtMenu(rubies: 100);

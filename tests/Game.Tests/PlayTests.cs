@@ -271,6 +271,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachMovementAssetTurnsByItsOwnSettingsFirstOverItsStartInterval()
+        {
+            Play.Fresh();
+            T Asset<T>(params (string field, object value)[] fields) where T : ScriptableObject
+            {
+                var asset = ScriptableObject.CreateInstance<T>();
+                foreach (var (field, value) in fields) EngineHost.SetField(asset, field, value);
+                return asset;
+            }
+            FloatVariable Float(float value) => Asset<FloatVariable>(("value", value));
+            float Turn(Movement asset)
+            {
+                var ring = new GameObject("Ring").transform;
+                var movement = asset.GetInstance();
+                for (int i = 0; i < 60; i++) movement.Move(ring);
+                return ring.eulerAngles.y;
+            }
+            var drawn = Asset<RandomFloatVariable>(("value", 3f), ("secondValue", 3f));
+            // One second at 90 degrees a second over a start interval of 1 s (later ones last 3 s).
+            Assert.InRange(Turn(Asset<VariableMovement>(("startSpeed", Float(90)), ("startDirection", Float(1)), ("startInterval", Float(1)), ("runtimeInterval", drawn))), 89.5f, 90.5f);
+            Assert.InRange(Turn(Asset<VariableMovement>(("startSpeed", Float(30)), ("startDirection", Float(1)), ("startInterval", Float(1)))), 29.5f, 30.5f);
+        }
+
+        [Fact]
+        public void AHeadMaskPaintsTheVerticesOfItsColoursWhateverTheirAlpha()
+        {
+            Play.Fresh();
+            var head = new GameObject("Head").AddComponent<MeshPaintableMask>();
+            head.Mesh = new Mesh { colors32 = new[] { new Color32(255, 0, 0, 255), new Color32(0, 255, 0, 255) } };
+            EngineHost.SetField(head, "mask", new[] { new Color32(255, 0, 0, 0) });
+            head.Paint(new Color32(0, 0, 255, 255), 0);
+            Assert.Equal(new[] { new Color32(0, 0, 255, 255), new Color32(0, 255, 0, 255) }, head.Mesh.colors32);
+        }
+
+        [Fact]
         public void ObstaclesSpendTheLevelAsAWallBudget()
         {
             // Level 1: the first wall costs 10 points. Level 11 has 11 to 16 points: the first wall

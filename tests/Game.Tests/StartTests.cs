@@ -29,18 +29,21 @@ namespace Game.Tests
             var run = Play.Start("CarrierTest");
             Assert.Contains("log: Start movment", run.Run("key M"));
             run.Run("wait 2");
-            var to = EngineHost.Objects.First(o => o.name == "To").transform.position;
-            Assert.True(Object.FindObjectOfType<Carrier>().transform.position == to);
+            var to = EngineHost.Objects.First(o => o.name == "To").transform;
+            Assert.True(Object.FindObjectOfType<Carrier>().transform.position == to.position);
+            // A straight trip: from, through and to on one line.
+            to.position = new Vector3(0, 0, 8);
+            run.Run("key M");
+            run.Run("wait 3");
+            Assert.True(Object.FindObjectOfType<Carrier>().transform.position == to.position);
         }
 
         [Fact]
-        public void InstantiatingTestClonesTheObjectWithItsChildren()
+        public void InstantiatingTestClonesItsReference()
         {
             var run = Play.Start("InstantiatingTest");
             run.Run("key I");
-            var found = run.Run("find ");
-            Assert.Contains("InstantiatingTest(Clone) ", found);
-            Assert.Equal(2, found.Split('\n').Count(l => l.StartsWith("Reference ")));
+            Assert.Contains("Reference(Clone) ", run.Run("find "));
         }
     }
 }
