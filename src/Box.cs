@@ -71,7 +71,7 @@ public class Box : Reward
 
 	protected override void OnOpen()
 	{
-		animator.SetBool("isOpening", true);
+		animator.SetBool(isOpening, true);
 		rotationInterpolator.Reuse(base.transform.rotation, Forward, 0f);
 		isOpeningRotation = true;
 	}
@@ -108,7 +108,7 @@ public class Box : Reward
 	{
 		base.OnGet();
 		isOpeningRotation = false;
-		animator.SetBool("isOpening", false);
+		animator.SetBool(isOpening, false);
 	}
 
 	protected virtual void OnColorThemeChanged(ColorTheme theme)

@@ -145,7 +145,7 @@ public class PlayerShooting : MonoBehaviour
 		// The level is used only if BulletsManager accepts the shot.
 		if (isSupershotActive && Singleton<BulletsManager>.Instance.ShotSupershot(muzzle.position, muzzle.forward, HeadColor))
 		{
-			animator.SetTrigger("SuperShot");
+			animator.SetTrigger(SUPER_SHOT);
 			PlayShotParticles();
 			if (this.EventOnSuperShot != null)
 			{
@@ -184,7 +184,7 @@ public class PlayerShooting : MonoBehaviour
 		// fireRate is the minimum gap in seconds between simple shots.
 		if (isShooting && lastShotTime + fireRate < Time.time && Singleton<BulletsManager>.Instance.ShootSimpleBullet(muzzle.position, muzzle.forward))
 		{
-			animator.SetTrigger("Shot");
+			animator.SetTrigger(SHOT);
 			PlayShotParticles();
 			lastShotTime = Time.time;
 		}

@@ -28,11 +28,11 @@ public class PlayerStats : Singleton<PlayerStats>
 	{
 		get
 		{
-			return PlayerPrefs.GetInt("gPMID");
+			return PlayerPrefs.GetInt(gamesPlayedMemID);
 		}
 		private set
 		{
-			PlayerPrefs.SetInt("gPMID", value);
+			PlayerPrefs.SetInt(gamesPlayedMemID, value);
 		}
 	}
 
@@ -54,7 +54,7 @@ public class PlayerStats : Singleton<PlayerStats>
 				}
 				else
 				{
-					firstRunDate = Saver.Load<DateTime>("fRD");
+					firstRunDate = Saver.Load<DateTime>(FIRST_RUN_DATE);
 				}
 				wasFirstRunDateLoaded = true;
 			}
@@ -62,7 +62,7 @@ public class PlayerStats : Singleton<PlayerStats>
 		}
 		set
 		{
-			Saver.Save("fRD", value);
+			Saver.Save(FIRST_RUN_DATE, value);
 			firstRunDate = value;
 			wasFirstRunDateLoaded = true;
 		}
@@ -74,14 +74,14 @@ public class PlayerStats : Singleton<PlayerStats>
 		{
 			if (!wasLastRunDateLoaded)
 			{
-				lastRunDate = Saver.Load<DateTime>("lRD");
+				lastRunDate = Saver.Load<DateTime>(LAST_RUN_DATE);
 				wasLastRunDateLoaded = true;
 			}
 			return lastRunDate;
 		}
 		set
 		{
-			Saver.Save("lRD", value);
+			Saver.Save(LAST_RUN_DATE, value);
 			lastRunDate = value;
 			wasLastRunDateLoaded = true;
 		}
@@ -92,12 +92,12 @@ public class PlayerStats : Singleton<PlayerStats>
 		get
 		{
 			// A missing key reads as 0, so a fresh install counts as a first launch.
-			return PlayerPrefs.GetInt("iFGL", 0) == 0;
+			return PlayerPrefs.GetInt(ITS_FIRST_GAME_LAUNCH, 0) == 0;
 		}
 		set
 		{
 			// Stored inverted: 0 means first launch, 1 means already launched.
-			PlayerPrefs.SetInt("iFGL", value ? 0 : 1);
+			PlayerPrefs.SetInt(ITS_FIRST_GAME_LAUNCH, value ? 0 : 1);
 		}
 	}
 

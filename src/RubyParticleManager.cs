@@ -12,7 +12,7 @@ public class RubyParticleManager : Singleton<RubyParticleManager>
 
 	public void PlayParticle(Vector3 position)
 	{
-		position.y += 0.1109f;
+		position.y += rubyParticleOffset;
 		// The single shared particle system moves to the last ruby shot.
 		base.transform.position = position;
 		particle.Play();
