@@ -56,7 +56,7 @@ public class Box : Reward
 		{
 			forward = value;
 			// Setting Forward also snaps the box to that rotation at once.
-			base.transform.rotation = value;
+			transform.rotation = value;
 		}
 	}
 
@@ -66,13 +66,13 @@ public class Box : Reward
 	{
 		Singleton<ColorThemeManager>.Instance.EventOnColorThemeChanged += OnColorThemeChanged;
 		// Hidden until fetched; OnGet resets its state.
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	protected override void OnOpen()
 	{
 		animator.SetBool(isOpening, true);
-		rotationInterpolator.Reuse(base.transform.rotation, Forward, 0f);
+		rotationInterpolator.Reuse(transform.rotation, Forward, 0f);
 		isOpeningRotation = true;
 	}
 
@@ -88,7 +88,7 @@ public class Box : Reward
 			{
 				// Advances the interpolation so the full rotation takes rotationTime seconds; a
 				// rotationTime of zero gives an infinite step.
-				base.transform.rotation = rotationInterpolator.Interpolate(Time.deltaTime / rotationTime);
+				transform.rotation = rotationInterpolator.Interpolate(Time.deltaTime / rotationTime);
 			}
 		}
 	}
@@ -125,10 +125,9 @@ public class Box : Reward
 	/// </summary>
 	public void AnimationEventOnPlayConfetti()
 	{
-		ParticleSystem[] array = confetti;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < confetti.Length; i++)
 		{
-			array[i].Play();
+			confetti[i].Play();
 		}
 		Singleton<AudioManager>.Instance.Play(openingSound);
 	}
@@ -138,9 +137,9 @@ public class Box : Reward
 	/// </summary>
 	public void AnimationEventOnOpened()
 	{
-		if (this.EventOnOpened != null)
+		if (EventOnOpened != null)
 		{
-			this.EventOnOpened();
+			EventOnOpened();
 		}
 	}
 }

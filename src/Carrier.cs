@@ -9,7 +9,7 @@ public class Carrier : MonoBehaviour
 {
     [SerializeField] float movingSpeed = 5.0f;
     [Range(0, 1)]
-    [SerializeField] float startRotation = (float)3 / 4;
+    [SerializeField] float startRotation = 3f / 4;
 
     Vector3 from;
     Vector3 through;

@@ -49,18 +49,18 @@ public class EnvironmentGenerator : Singleton<EnvironmentGenerator>
 
         // Half the first island's depth keeps side elements out of the island footprint, since
         // every island comes from the same prefab.
-        float possiblyMaxRockSize = ((Island)islands[0]).transform.localScale.z / 2;
+        float possiblyMaxRockSize = islands[0].transform.localScale.z / 2;
         // Each gap between consecutive islands gets elements on both sides, sign 1 and sign -1.
         for (int i = 1; i < islandCount; ++i)
         {
-            PutEnvironmentElements(((Island)islands[i - 1]).transform, ((Island)islands[i]).transform, possiblyMaxRockSize, 1);
-            PutEnvironmentElements(((Island)islands[i - 1]).transform, ((Island)islands[i]).transform, possiblyMaxRockSize, -1);
+            PutEnvironmentElements(islands[i - 1].transform, islands[i].transform, possiblyMaxRockSize, 1);
+            PutEnvironmentElements(islands[i - 1].transform, islands[i].transform, possiblyMaxRockSize, -1);
         }
         // Glaciers are only placed beside gaps, so their pool can close before the end rocks are
         // taken.
         glacierPool.OnEndPooling();
 
-        Transform lastIsland = ((Island)islands[islandCount - 1]).transform;
+        Transform lastIsland = islands[islandCount - 1].transform;
         // The upper bound is exclusive for ints, hence the +1 so maxRocksInEnd can occur.
         int rocksCount = UnityEngine.Random.Range(minRocksInEnd, maxRocksInEnd + 1);
         float interval = 1f / rocksCount;
@@ -120,7 +120,7 @@ public class EnvironmentGenerator : Singleton<EnvironmentGenerator>
         Vector3 elemPos = pos + frw * UnityEngine.Random.Range(halfRadius + lastIslandOffsetRange.x, lastIslandOffsetRange.y);
         elemPos.y = ground;
         float scale = UnityEngine.Random.Range(lastIslandScaleRange.x, lastIslandScaleRange.y);
-        Component el = rockPool.Get();
+        EnvironmentElement el = rockPool.Get();
         el.transform.localScale = new Vector3(scale, scale, scale);
         el.transform.position = elemPos;
         // Faces the rock back toward the island.

@@ -33,7 +33,7 @@ public class LeaderboardController : Singleton<LeaderboardController>
 			leaderboard.LoadScores(result =>
 			{
 				// Stored even when loading failed; only the initialized event waits on success.
-				this.highestScore = new SafeInt((int)leaderboard.localUserScore.value);
+				highestScore = new SafeInt((int)leaderboard.localUserScore.value);
 				if(result)
 					EventOnHighestLevelInitialized?.Invoke(highestScore.Value);
 			}

@@ -9,7 +9,7 @@ using UnityEngine;
 public class Level : Singleton<Level>
 {
     #region VARIABLES
-    System.Collections.Generic.List<Island> islands = new System.Collections.Generic.List<Island>();
+    List<Island> islands = new List<Island>();
     private Carrier carrier;
     private int currentIslandIndex;
     private Tower tower;
@@ -31,9 +31,9 @@ public class Level : Singleton<Level>
         }
     }
 
-    public System.Collections.Generic.List<Island> Islands { get { return islands; } }
+    public List<Island> Islands { get { return islands; } }
 
-    public System.Collections.Generic.List<PoolableMonoBehaviour> Bridges { get; } = new System.Collections.Generic.List<PoolableMonoBehaviour>();
+    public List<PoolableMonoBehaviour> Bridges { get; } = new List<PoolableMonoBehaviour>();
 
     /// <summary>
     /// Listeners receive the old tower then the new one, so the event fires before the field is

@@ -8,12 +8,12 @@ public static class Math
   /// </summary>
   public static float CircleArc(Vector2 dir1, Vector2 dir2, float radius)
   {
-    var _angle = Vector2.SignedAngle(dir1, dir2);
-    if (_angle < 0)
+    var angle = Vector2.SignedAngle(dir1, dir2);
+    if (angle < 0)
     {
-      _angle = -_angle;
+      angle = -angle;
     }
-    return (_angle / 360) * (Mathf.PI * 2 * radius);
+    return (angle / 360) * (Mathf.PI * 2 * radius);
   }
   
   public static float Smootherstep(float a, float b, float t)

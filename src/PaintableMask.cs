@@ -11,7 +11,7 @@ public abstract class PaintableMask : MonoBehaviour
     Color32[] mask;
 
     Mesh mesh;
-    System.Collections.Generic.List<int>[] indexes;
+    List<int>[] indexes;
     Color32[] colors;
     bool isInitialized;
 
@@ -32,9 +32,9 @@ public abstract class PaintableMask : MonoBehaviour
 
     public void Initialize()
     {
-        indexes = new System.Collections.Generic.List<int>[mask.Length];
+        indexes = new List<int>[mask.Length];
         for (int i = 0; i < mask.Length; ++i)
-            indexes[i] = new System.Collections.Generic.List<int>();
+            indexes[i] = new List<int>();
 
         // Works on a copy so painting never alters the shared source mesh.
         mesh = Instantiate(Mesh);

@@ -39,11 +39,11 @@ public class Player : MonoBehaviour
 	{
 		get
 		{
-			return new Pose(base.transform.position, base.transform.rotation);
+			return new Pose(transform.position, transform.rotation);
 		}
 		set
 		{
-			base.transform.SetPositionAndRotation(value.position, value.rotation);
+			transform.SetPositionAndRotation(value.position, value.rotation);
 			wasStartPoseSaved = true;
 		}
 	}
@@ -82,9 +82,9 @@ public class Player : MonoBehaviour
 		// Moves the carrier, not this transform, so the saved pose must come from the carrier.
 		carrier.transform.position = startPose.position;
 		carrier.transform.rotation = startPose.rotation;
-		if (this.EventOnPlayerReseted != null)
+		if (EventOnPlayerReseted != null)
 		{
-			this.EventOnPlayerReseted();
+			EventOnPlayerReseted();
 		}
 	}
 }

@@ -48,10 +48,10 @@ public class PlayerFollowers : MonoBehaviour
 		isFollowingPlayer = false;
 		for (int i = 0; i < followers.Length; i++)
 		{
-			Transform obj = followers[i];
-			obj.SetParent(null);
-			obj.position = followerPoses[i].position;
-			obj.rotation = followerPoses[i].rotation;
+			Transform follower = followers[i];
+			follower.SetParent(null);
+			follower.position = followerPoses[i].position;
+			follower.rotation = followerPoses[i].rotation;
 		}
 	}
 
@@ -64,32 +64,31 @@ public class PlayerFollowers : MonoBehaviour
 		isFollowingPlayer = true;
 		// Poses are captured only on the first transition, so later resets return to the original
 		// spots.
-		bool flag = followerPoses == null;
-		if (flag)
+		bool isFirstTransition = followerPoses == null;
+		if (isFirstTransition)
 		{
 			followerPoses = new Pose[followers.Length];
 		}
 		for (int i = 0; i < followers.Length; i++)
 		{
-			Transform transform = followers[i];
-			if (flag)
+			Transform follower = followers[i];
+			if (isFirstTransition)
 			{
-				followerPoses[i].position = transform.position;
-				followerPoses[i].rotation = transform.rotation;
+				followerPoses[i].position = follower.position;
+				followerPoses[i].rotation = follower.rotation;
 			}
-			transform.SetParent(Player.transform);
+			follower.SetParent(Player.transform);
 		}
 	}
 
 	private void OnPlayerChanged(StoreItem item)
 	{
 		Player = item.Player;
-		Transform[] array = followers;
 		// Followers not following stay where they are, until the next transition parents them.
-		for (int i = 0; isFollowingPlayer && i < array.Length; i++)
+		for (int i = 0; isFollowingPlayer && i < followers.Length; i++)
 		{
 			// worldPositionStays false keeps the local offsets under the new player.
-			array[i].SetParent(Player.transform, false);
+			followers[i].SetParent(Player.transform, false);
 		}
 	}
 }

@@ -72,18 +72,18 @@ public class PlayerShooting : MonoBehaviour
 			{
 				currentSupershot = -1;
 				isSupershotActive = false;
-				if (this.EventOnSuperShotDisabled != null)
+				if (EventOnSuperShotDisabled != null)
 				{
-					this.EventOnSuperShotDisabled();
+					EventOnSuperShotDisabled();
 				}
 			}
 			else
 			{
 				currentSupershot = value;
 				isSupershotActive = true;
-				if (this.EventOnSuperShotHasReached != null)
+				if (EventOnSuperShotHasReached != null)
 				{
-					this.EventOnSuperShotHasReached(currentSupershot);
+					EventOnSuperShotHasReached(currentSupershot);
 				}
 			}
 			// Repaints the head on every level change.
@@ -147,9 +147,9 @@ public class PlayerShooting : MonoBehaviour
 		{
 			animator.SetTrigger(SUPER_SHOT);
 			PlayShotParticles();
-			if (this.EventOnSuperShot != null)
+			if (EventOnSuperShot != null)
 			{
-				this.EventOnSuperShot(currentSupershot);
+				EventOnSuperShot(currentSupershot);
 			}
 			// Each supershot fires drops one level, down to -1.
 			CurrentSuperShot--;

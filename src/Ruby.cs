@@ -8,16 +8,16 @@ public class Ruby : Reward, IPoolable
 	protected override void OnOpen()
 	{
 		// The ruby hides itself and reports opened at once, with no animation.
-		base.gameObject.SetActive(false);
-		if (this.EventOnOpened != null)
+		gameObject.SetActive(false);
+		if (EventOnOpened != null)
 		{
-			this.EventOnOpened();
+			EventOnOpened();
 		}
 	}
 
 	protected override void OnShot()
 	{
-		Singleton<RubyParticleManager>.Instance.PlayParticle(base.transform.position);
+		Singleton<RubyParticleManager>.Instance.PlayParticle(transform.position);
 	}
 
 	public override void Pool()

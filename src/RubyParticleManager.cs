@@ -14,7 +14,7 @@ public class RubyParticleManager : Singleton<RubyParticleManager>
 	{
 		position.y += rubyParticleOffset;
 		// The single shared particle system moves to the last ruby shot.
-		base.transform.position = position;
+		transform.position = position;
 		particle.Play();
 	}
 }

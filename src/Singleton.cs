@@ -22,7 +22,7 @@ public abstract class Singleton<T> : MonoBehaviour where T : Singleton<T>
 	/// </summary>
 	protected virtual void Awake()
 	{
-		if (Singleton<T>.Instance == null)
+		if (Instance == null)
 		{
 			instance = this as T;
 		}

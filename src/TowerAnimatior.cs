@@ -17,7 +17,7 @@ public class TowerAnimatior : MonoBehaviour
 	SmoothFinishInterpolator<float> moveInterpolator = new SmoothFinishInterpolator<float>(Mathf.Lerp);
 	SmoothFinishInterpolator<float> startRotationInterpolator = new SmoothFinishInterpolator<float>(Mathf.Lerp);
 	Tower tower;
-	Transform towerTrnsfrm;
+	Transform towerTransform;
 	float currentAnimationDuration;
 	float animationStartedTime;
 	TowerAnimationState state;
@@ -33,7 +33,7 @@ public class TowerAnimatior : MonoBehaviour
 		if (tower == null)
 		{
 			tower = GetComponent<Tower>();
-			towerTrnsfrm = tower.transform;
+			towerTransform = tower.transform;
 		}
 
 		var height = tower.Height;
@@ -43,10 +43,10 @@ public class TowerAnimatior : MonoBehaviour
 
 		// The tower is dropped by its full height plus a small gap, then interpolated back to the
 		// position it was built at.
-		var finalTowerPos = towerTrnsfrm.transform.position;
+		var finalTowerPos = towerTransform.position;
 		finalTowerPos.y -= height + 0.002f; //Avoid Z-fighting with base
-		moveInterpolator.Reuse(finalTowerPos.y, towerTrnsfrm.transform.position.y, 0f);
-		towerTrnsfrm.transform.position = finalTowerPos;
+		moveInterpolator.Reuse(finalTowerPos.y, towerTransform.position.y, 0f);
+		towerTransform.position = finalTowerPos;
 
 		startRotationInterpolator.Reuse(0f, currentAnimationDuration * apperenceRotationSpeed, 0f);
 
@@ -64,7 +64,7 @@ public class TowerAnimatior : MonoBehaviour
 
 	void Update()
 	{
-		if (towerTrnsfrm == null) return;
+		if (towerTransform == null) return;
 
 		if (isMoveDown)
 		{
@@ -99,14 +99,14 @@ public class TowerAnimatior : MonoBehaviour
 
 					var percent = Time.deltaTime / currentAnimationDuration; 
 					//Apply position
-					var pos = towerTrnsfrm.position;
+					var pos = towerTransform.position;
 					pos.y = moveInterpolator.Interpolate(percent);
-					towerTrnsfrm.position = pos;
+					towerTransform.position = pos;
 
 					//Apply rotation
-					var eulerAngles = towerTrnsfrm.eulerAngles;
+					var eulerAngles = towerTransform.eulerAngles;
 					eulerAngles.y = startRotationInterpolator.Interpolate(percent);
-					towerTrnsfrm.eulerAngles = eulerAngles;
+					towerTransform.eulerAngles = eulerAngles;
 
 					var newCount = (int)(tower.Count * moveInterpolator.Percent);
 					if (prevCount != newCount) EventOnTowerCountChanged?.Invoke(newCount);
@@ -120,7 +120,7 @@ public class TowerAnimatior : MonoBehaviour
 				}
 			case TowerAnimationState.ROTATION:
 				{
-					towerTrnsfrm.Rotate(0, rotationSpeed * Time.deltaTime, 0);
+					towerTransform.Rotate(0, rotationSpeed * Time.deltaTime, 0);
 					break;
 				}
 		}

@@ -27,7 +27,7 @@ public class TowerTopSnowController : Singleton<TowerTopSnowController>
 		snow = new GameObject[snowPrefabs.Length];
 		for (int i = 0; i < snow.Length; i++)
 		{
-			snow[i] = UnityEngine.Object.Instantiate(snowPrefabs[i]);
+			snow[i] = Instantiate(snowPrefabs[i]);
 		}
 	}
 
@@ -65,8 +65,8 @@ public class TowerTopSnowController : Singleton<TowerTopSnowController>
 	{
 		snow[activeSnow].SetActive(false);
 		// Moves this object to the snow before playing the particles.
-		base.transform.position = snow[activeSnow].transform.position;
-		base.transform.rotation = snow[activeSnow].transform.rotation;
+		transform.position = snow[activeSnow].transform.position;
+		transform.rotation = snow[activeSnow].transform.rotation;
 		snowDestroyParticles.Play();
 	}
 }

@@ -48,7 +48,6 @@ public class Waves : MonoBehaviour
 		mesh = GetComponent<MeshFilter>().mesh;
 		vertices = mesh.vertices;
 
-		new List<int>();
 		// Groups vertex indices sharing one position; this is O(n²) and is done once at start.
 		for (int i = 0; i < vertices.Length; i++)
 		{
@@ -69,8 +68,7 @@ public class Waves : MonoBehaviour
 			}
 		}
 
-		int count;
-		count = 0;
+		int count = 0;
 		for (int i = 0; i < flatVertices.Count; i++)
 		{
 			if (Mathf.Approximately(vertices[flatVertices[i][0]].z, vertices[flatVertices[0][0]].z)) count++; //First height

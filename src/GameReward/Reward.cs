@@ -40,7 +40,7 @@ namespace GameReward
         {
             // With minHardness 3 and randomness 0.5 the result is 3 or 4; the cast truncates the
             // extra.
-            return this.currentHanrdness = minHardness + (int)(UnityEngine.Random.value * hardnessRandomness * minHardness);
+            return currentHanrdness = minHardness + (int)(UnityEngine.Random.value * hardnessRandomness * minHardness);
         }
 
         public virtual void OnGet()
