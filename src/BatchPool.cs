@@ -48,10 +48,10 @@ public class BatchPool<T> where T : MonoBehaviour, IPoolable
         lastActive = 0;
         for (int i = 0; i < instances.Count; i++)
         {
-            int unit = UnityEngine.Random.Range(0, instances.Count);
+            int randomIndex = UnityEngine.Random.Range(0, instances.Count);
             T item = instances[i];
-            instances[i] = instances[unit];
-            instances[unit] = item;
+            instances[i] = instances[randomIndex];
+            instances[randomIndex] = item;
         }
     }
     public void OnEndPooling()

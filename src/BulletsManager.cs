@@ -116,16 +116,16 @@ public class BulletsManager : Singleton<BulletsManager>
                 // The count is read before the hit is handled, so a shot that hits an already
                 // emptied tower counts as a reward hit.
                 int activeItemCount = Singleton<Level>.Instance.Tower.ActiveCount;
-                int handleTowerCollistion = bullet.HandleTowerCollision(Singleton<Level>.Instance.Tower);
+                int points = bullet.HandleTowerCollision(Singleton<Level>.Instance.Tower);
 
                 if (activeItemCount > 0)
                 {
                     if (EventOnBulletHitTower != null)
-                        EventOnBulletHitTower(handleTowerCollistion);
+                        EventOnBulletHitTower(points);
                 }
                 else
                 {
-                    EventOnBulletHitReward?.Invoke(handleTowerCollistion);
+                    EventOnBulletHitReward?.Invoke(points);
                 }
                 
                 return true;

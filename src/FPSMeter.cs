@@ -9,17 +9,17 @@ public class FPSMeter : MonoBehaviour
 	[SerializeField]
 	private int maxFPS = 60;
 
-	private static string[] fps;
+	private static string[] fpsStrings;
 
 	/// <summary>
 	/// Table covers 0..maxFPS; higher rates are clamped to maxFPS in Update.
 	/// </summary>
 	void Start()
 	{
-		fps = new string[maxFPS + 1];
+		fpsStrings = new string[maxFPS + 1];
 		for (int i = 0; i < maxFPS + 1; i++)
 		{
-			fps[i] = i.ToString();
+			fpsStrings[i] = i.ToString();
 		}
 	}
 	
@@ -29,10 +29,10 @@ public class FPSMeter : MonoBehaviour
 		// clamped to the top entry.
 		int fps = Mathf.RoundToInt(1 / Time.deltaTime);
 
-		if (fps > FPSMeter.fps.Length - 1 || fps < 0)
+		if (fps > fpsStrings.Length - 1 || fps < 0)
 		{
-			fps = FPSMeter.fps.Length - 1;
+			fps = fpsStrings.Length - 1;
 		}
-		fpsText.text = FPSMeter.fps[fps];
+		fpsText.text = fpsStrings[fps];
 	}
 }

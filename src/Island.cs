@@ -56,7 +56,7 @@ public class Island : PoolableMonoBehaviour
 	{
 		if (EventOnIslandCleared != null)
 		{
-			EventOnIslandCleared(reward.Rewardd);
+			EventOnIslandCleared(reward.Amount);
 		}
 	}
 

@@ -17,7 +17,7 @@ public class Level : Singleton<Level>
     #endregion
 
     #region PROPERTIES
-    private Carrier Carrier_
+    private Carrier Carrier
     {
         get { return carrier; }
         // Unsubscribes the old carrier first so a swapped carrier never triggers
@@ -87,8 +87,8 @@ public class Level : Singleton<Level>
         base.Awake();
         Singleton<ColorThemeManager>.Instance.EventOnColorThemeChanged += OnColorThemeChanged;
         // When the store changes the active item, the level follows that item's carrier.
-        Singleton<StoreManager>.Instance.EventOnActiveItemChanged += i => Carrier_ = i.Player.Carrier;
-        Carrier_ = Singleton<Game>.Instance.Player.Carrier;
+        Singleton<StoreManager>.Instance.EventOnActiveItemChanged += i => Carrier = i.Player.Carrier;
+        Carrier = Singleton<Game>.Instance.Player.Carrier;
     }
 
     /// <summary>
@@ -141,7 +141,7 @@ public class Level : Singleton<Level>
     {
         // -1 because the carrier's first completed trip increments to island 0.
         currentIslandIndex = -1;
-        Carrier_.Move(Bridges[0].transform.GetSurfacePosition());
+        Carrier.Move(Bridges[0].transform.GetSurfacePosition());
         if (EventOnStartIslandTransition != null)
             EventOnStartIslandTransition();
     }
@@ -169,7 +169,7 @@ public class Level : Singleton<Level>
 
             // Carrier goes from where it is across the cleared island to the next bridge; arrival
             // calls ActivateNextIsland.
-            Carrier_.Carry(Carrier_.transform.position, islands[currentIslandIndex].transform.GetSurfacePosition(), Bridges[currentIslandIndex + 1].transform.GetSurfacePosition());
+            Carrier.Carry(Carrier.transform.position, islands[currentIslandIndex].transform.GetSurfacePosition(), Bridges[currentIslandIndex + 1].transform.GetSurfacePosition());
             if (EventOnStartIslandTransition != null)
                 EventOnStartIslandTransition();
         }

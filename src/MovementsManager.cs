@@ -29,7 +29,7 @@ public class MovementsManager : Singleton<MovementsManager>
             points = minPrice;
         }
 
-        int index = movements.GetRandomByParameter((mth) => mth.Price <= points);
+        int index = movements.GetRandomByParameter((holder) => holder.Price <= points);
 
         price = movements[index].Price;
 

@@ -194,15 +194,15 @@ public class PlayerShooting : MonoBehaviour
 		}
 		// While held the charge grows from the start time; after release it falls toward the
 		// mirrored time.
-		float num = ((!isShooting) ? (startShootingTime - Time.time) : (Time.time - startShootingTime));
-		num /= supershotIn;
+		float charge = ((!isShooting) ? (startShootingTime - Time.time) : (Time.time - startShootingTime));
+		charge /= supershotIn;
 		// A drained charge stops charging without lowering the level.
-		if (num < 0f)
+		if (charge < 0f)
 		{
-			num = 0f;
+			charge = 0f;
 			handleSupershot = false;
 		}
-		else if (num > 1f)
+		else if (charge > 1f)
 		{
 			// A full charge raises the level; if more levels remain, the timer restarts for the
 			// next one.
@@ -215,17 +215,17 @@ public class PlayerShooting : MonoBehaviour
 			{
 				handleSupershot = false;
 			}
-			num = 1f;
+			charge = 1f;
 		}
 		// At full charge the head shows the new level's colour; in between it blends toward the
 		// next level's colour.
-		if (num == 1f)
+		if (charge == 1f)
 		{
 			head.Paint(HeadColor, headMaskIndex);
 		}
 		else
 		{
-			head.Paint(Color.Lerp(HeadColor, supershotColors[currentSupershot + 1], num), headMaskIndex);
+			head.Paint(Color.Lerp(HeadColor, supershotColors[currentSupershot + 1], charge), headMaskIndex);
 		}
 	}
 

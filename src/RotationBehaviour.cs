@@ -16,7 +16,7 @@ public class RotationBehaviour : TowerGenerationBehaviour
 		float step = angleStep.Value;
 		float r = range.Value;
 		float totalAngle = step * r;
-		float index = 1f / r;
+		float indexStep = 1f / r;
 
 		var prefabPosition = prefab.transform.localPosition;
 
@@ -58,7 +58,7 @@ public class RotationBehaviour : TowerGenerationBehaviour
 			// the axis.
 			element.localPosition = rotation * element.localPosition;
 			element.localRotation = rotation;
-			currentIndex += index;
+			currentIndex += indexStep;
 		}
 	}
 

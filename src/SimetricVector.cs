@@ -10,9 +10,9 @@ public class SimetricVector : Vector3Variable
 	{
 		get
 		{
-			float num = value.Value;
+			float xz = value.Value;
 			// X and Z share one value, and Y is always 1.
-			return new Vector3(num, 1f, num);
+			return new Vector3(xz, 1f, xz);
 		}
 	}
 }

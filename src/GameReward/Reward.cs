@@ -14,7 +14,7 @@ namespace GameReward
         private int currentHanrdness;
 
         public int CurrentHardness { get => currentHanrdness; }
-        public int Rewardd { get; private set; }
+        public int Amount { get; private set; }
 
         public abstract event Action EventOnOpened;
 
@@ -46,7 +46,7 @@ namespace GameReward
         public virtual void OnGet()
         {
             gameObject.SetActive(true);
-            Rewardd = currentHanrdness = CalculateHardness();
+            Amount = currentHanrdness = CalculateHardness();
         }
 
         public void OnPut()

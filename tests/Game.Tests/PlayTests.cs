@@ -114,7 +114,7 @@ namespace Game.Tests
         public void ShootingDownTheTowerAndItsRubyClearsTheIslandAndTheCartRidesOn()
         {
             var run = Start();
-            int ruby = Level.Instance.CurrentIsland.Reward.Rewardd;
+            int ruby = Level.Instance.CurrentIsland.Reward.Amount;
             var screen = ShootUntil(run, "TowerCount: 0\n");
             Assert.Contains("Rubies: " + ruby + "\n", screen);
             Assert.Equal(0, Walls(run));
@@ -220,7 +220,7 @@ namespace Game.Tests
             run.Run("key S");
             var screen = run.Run("wait 1");
             Assert.Equal(0, tower.ActiveCount);
-            Assert.Equal(ruby.Rewardd - 2, ruby.CurrentHardness);
+            Assert.Equal(ruby.Amount - 2, ruby.CurrentHardness);
             Assert.Contains("TowerCount: " + ruby.CurrentHardness + "\n", screen);
         }
 
