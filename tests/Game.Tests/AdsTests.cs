@@ -1,4 +1,4 @@
-// Jobs 11, 12, 16-19 (ads, leaderboard, the ad sample scenes) and the rules they rest on.
+// Ads, the leaderboard and the ad sample scenes, and the rules they rest on.
 using System.IO;
 using System.Linq;
 using Example;
@@ -29,7 +29,7 @@ namespace Game.Tests
         static void SetState(GameState state) => EngineHost.SetField(InputManager.Instance, "currentState", state);
 
         [Fact]
-        public void Job11ConsentVideoForAnExtraSupershot()
+        public void ConsentVideoForAnExtraSupershot()
         {
             var r = Play.Start();
             Assert.Contains("consent asked", r.Screen());
@@ -46,7 +46,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job12LeaderboardGetsTheNewLevel()
+        public void LeaderboardGetsTheNewLevel()
         {
             var r = Play.Start();
             r.Run("wait 3");
@@ -56,7 +56,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job16SampleMenuAsksConsentAndOpensEachScene()
+        public void SampleMenuAsksConsentAndOpensEachScene()
         {
             var r = Play.Start("AdinCubeExample");
             Assert.Contains("consent asked", r.Screen());
@@ -69,7 +69,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job17InterstitialShowsAndLogsItsEvents()
+        public void InterstitialShowsAndLogsItsEvents()
         {
             var r = Play.Start("AdinCubeExample");
             r.Run("click Interstitial");
@@ -79,7 +79,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job18BannerShowsAndBackRisesAboveIt()
+        public void BannerShowsAndBackRisesAboveIt()
         {
             var r = Play.Start("AdinCubeExample");
             Assert.Contains("gui button: Back at y 1840", r.Run("click Banner"));
@@ -96,7 +96,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job19RewardedFetchEnablesShowOnce()
+        public void RewardedFetchEnablesShowOnce()
         {
             var r = Play.Start("AdinCubeExample");
             Assert.Contains("gui button: Show (off)", r.Run("click Rewarded video"));

@@ -1,4 +1,4 @@
-// Jobs 8, 9, 10, 13, 14 and 15 (the menus), played through the example's Runner, and their rules.
+// The menus, played through the example's Runner, and their rules.
 using System;
 using System.Linq;
 using System.Threading;
@@ -39,7 +39,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job8StoreChoosesBuysAndShowsGoals()
+        public void StoreChoosesBuysAndShowsGoals()
         {
             var runner = AtMenu(rubies: 120);
             Assert.Contains("Price: 100", Run(runner, "click Store", "click Slot2"));
@@ -134,7 +134,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job9QualitySettingsApplyEachLevel()
+        public void QualitySettingsApplyEachLevel()
         {
             var runner = AtMenu();
             Assert.Contains("SettingsTitle: GRAPHICS", runner.Run("key O"));
@@ -162,7 +162,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job10DailyRewardIsClaimedSavedAndCountedDown()
+        public void DailyRewardIsClaimedSavedAndCountedDown()
         {
             var runner = Play.Start();
             EngineHost.SetField(UnityEngine.Object.FindObjectOfType<RewardTimer>(), "rewardInterval", 1);
@@ -192,7 +192,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job13BackKeyClosesAViewThenHintsThenQuits()
+        public void BackKeyClosesAViewThenHintsThenQuits()
         {
             var runner = AtMenu();
             Run(runner, "click Settings", "key Escape");
@@ -213,7 +213,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job14PromoClipsCycleInTheMenusAndOpenTheShownLink()
+        public void PromoClipsCycleInTheMenusAndOpenTheShownLink()
         {
             var runner = Play.Start();
             Assert.Contains("open URL: market://details?id=com.example.racerpromo", Run(runner, "wait 1", "click PromoVideo"));
@@ -228,7 +228,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job15RateButtonOpensTheStoreLink()
+        public void RateButtonOpensTheStoreLink()
         {
             Assert.Contains("open URL: market://details?id=com.exampledev.game", AtMenu().Run("click Rate"));
         }

@@ -1,4 +1,4 @@
-// Jobs 2 to 7 (shoot, supershot, clear an island, complete a level, lose and restart, second chance)
+// Shoot, supershot, clear an island, complete a level, lose and restart, second chance,
 // played through the example, then the rules they rest on.
 using System;
 using System.Globalization;
@@ -75,7 +75,7 @@ namespace Game.Tests
 
         static int Walls(Runner run) => Regex.Matches(run.Run("find WallsLine"), @"^WallsLine\dWall", RegexOptions.Multiline).Count;
 
-        // ---- The jobs ----
+        // ---- Playing through ----
 
         [Fact]
         public void HoldingShootsTheTowerAtTheFireRateWhileTheRingsTurn()

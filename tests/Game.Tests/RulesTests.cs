@@ -1,4 +1,4 @@
-// The first commit's own rules that need no scene.
+// The game's rules that need no scene.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 1, 20 and 21: starting the game, and the two editor test scenes, played through the example.
+// Starting the game, and the two editor test scenes, played through the example.
 using System.Linq;
 using UnityEngine;
 using Xunit;
