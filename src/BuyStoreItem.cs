@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[CreateAssetMenuAttribute(fileName = "BuyStoreItem", menuName = "StoreItems/BuyStoreItem")]
+[CreateAssetMenu(fileName = "BuyStoreItem", menuName = "StoreItems/BuyStoreItem")]
 public class BuyStoreItem : StoreItem
 {
     [SerializeField]

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[CreateAssetMenuAttribute(fileName = "ScaleBehaviour", menuName = "TowerGenerationBehaviour/Scale")]
+[CreateAssetMenu(fileName = "ScaleBehaviour", menuName = "TowerGenerationBehaviour/Scale")]
 public class ScaleBehaviour : VectorBehaviour
 {
 	[SerializeField] protected Vector3Variable from;
